@@ -1,0 +1,9 @@
+/// <summary>
+/// Declared order is Left, Straight, Right.
+/// </summary>
+public enum LeverDirection
+{
+    Left,
+    Straight,
+    Right
+}
