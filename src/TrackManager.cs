@@ -134,7 +134,7 @@ public class TrackManager : GameObject
     {
         List<Track> tracks = new List<Track>();
         // Skip random amount of tracks in-between switches
-        int midSingleAmount = Utils.GetRandomInt(MAX_TRACKS_IN_SWITCHES / 2, MAX_TRACKS_BETWEEN_SWITCHES);
+        int midSingleAmount = Utils.GetRandomInt(MAX_TRACKS_BETWEEN_SWITCHES / 2, MAX_TRACKS_BETWEEN_SWITCHES);
         for (int i = 0; i < midSingleAmount; i++)
         {
             tracks.Add(new Single());
