@@ -117,6 +117,8 @@ public class Station : Track
                 nextStatus = StationStatus.Departed;
                 break;
             case StationStatus.Departed:
+                // The stop is over: this station no longer moves the status forward.
+                nextStatus = StationStatus.None;
                 RemoveListener();
                 break;
             case StationStatus.Missed:
