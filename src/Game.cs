@@ -17,12 +17,17 @@ public class Game
     public Hud hud = new Hud();
     public Menu menu = new Menu();
     private Sprite grass = new Sprite();
+    /// <summary>
+    /// The station the train last came to; by the time it departs, the train may already stand on
+    /// the piece after it.
+    /// </summary>
+    private Station? station;
 
     /// <summary>
     /// Factors for Train.SetSpeedSmooth while a throttle key is held; each call lasts a little
     /// longer than a frame, so the change eases out after the key is let go.
     /// </summary>
-    private static readonly float ACCELERATION_FACTOR = 20f;
+    private static readonly float ACCELERATION_FACTOR = 10f;
     private static readonly float BRAKE_FACTOR = -50f;
     private static readonly float SPEED_CHANGE_DURATION = 0.1f;
     /// <summary>
@@ -277,6 +282,9 @@ public class Game
     {
         switch (status)
         {
+            case StationStatus.Arriving:
+                station = Globals.CurrentTrack as Station;
+                break;
             case StationStatus.Arrived:
                 hud.ShowInfoText(Globals.StopAccuracy.ToString(), RATING_COLORS[Globals.StopAccuracy]);
                 break;
@@ -286,8 +294,9 @@ public class Game
                 Globals.StationStatus = StationStatus.Departed;
                 break;
             case StationStatus.Departed:
-                if (Globals.CurrentTrack is Station station)
+                if (station != null)
                     ExchangePassengers(station);
+                station = null;
                 break;
         }
     }
