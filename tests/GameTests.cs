@@ -1,7 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Diagnostics;
 using System.Reflection;
+using System.Threading;
 using SFML.Graphics;
 using SFML.System;
 using Xunit;
@@ -26,6 +28,43 @@ public class GameTests
         game.menu.leverDeltaTime = 0;
         Play.Seconds(0.55f);
         Assert.True(game.menu.leverDeltaTime < 0.1f);
+    }
+
+    [Fact]
+    public void TheProgramOpensOnTheTitleScreenAndSpaceStartsTheRun()
+    {
+        File.Delete(HIGHSCORE);
+        string[] before = GameWindows();
+        using Process program = Process.Start("dotnet", "TrainGame.dll");
+        try
+        {
+            string? window = null;
+            for (int i = 0; i < 100 && window == null; i++)
+            {
+                Thread.Sleep(200);
+                window = GameWindows().Except(before).FirstOrDefault();
+            }
+            Assert.NotNull(window);
+            Play.Command("xdotool", "windowmove", window, "0", "0");
+            Thread.Sleep(500);
+            Assert.Equal("0", File.ReadAllText(HIGHSCORE));
+            // The logo's placeholder colour, on the title screen only.
+            Assert.Contains("#F0C020", Play.Pixel(960, 200, window));
+            Play.Command("xdotool", "key", "--window", window, "space");
+            Thread.Sleep(1000);
+            Assert.DoesNotContain("#F0C020", Play.Pixel(960, 200, window));
+            Assert.False(program.HasExited);
+        }
+        finally
+        {
+            program.Kill();
+            program.WaitForExit();
+        }
+    }
+
+    private static string[] GameWindows()
+    {
+        return Play.Command("xdotool", "search", "--name", "^" + Strings.UI.GAME_NAME + "$").Split('\n', StringSplitOptions.RemoveEmptyEntries);
     }
 
     [Fact]

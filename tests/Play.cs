@@ -124,9 +124,9 @@ public static class Play
     /// <summary>
     /// The colour of one pixel of the window as shown on the screen.
     /// </summary>
-    public static string Pixel(int x, int y)
+    public static string Pixel(int x, int y, string? window = null)
     {
-        return Run("import", "-window", windowId!, "-crop", $"1x1+{x}+{y}", "-depth", "8", "txt:-");
+        return Command("import", "-window", window ?? windowId!, "-crop", $"1x1+{x}+{y}", "-depth", "8", "txt:-");
     }
 
     /// <summary>
@@ -140,13 +140,13 @@ public static class Play
 
     private static string Xdotool(params string[] args)
     {
-        string output = Run("xdotool", args);
+        string output = Command("xdotool", args);
         // Gives the X server time to deliver the events before the next frame polls them.
         Thread.Sleep(40);
         return output;
     }
 
-    private static string Run(string file, params string[] args)
+    public static string Command(string file, params string[] args)
     {
         ProcessStartInfo start = new ProcessStartInfo(file) { RedirectStandardOutput = true };
         foreach (string arg in args)
