@@ -244,6 +244,7 @@ public class GameTests
             Assert.Equal(new Vector2i(1280, 720), Globals.WindowSize);
             Track track = game.trackManager.tracks[0];
             Assert.Equal(Utils.YPercentToPixel(track.PercentSize) / track.sprite.TextureRect.Height, track.sprite.Scale.Y, 3);
+            Assert.Equal(new Vector2u(1280, 720), ShaderManager.Instance.shakeTexture.Size);
             game.Draw();
         }
         finally
