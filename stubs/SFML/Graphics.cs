@@ -420,8 +420,6 @@ public class RenderWindow
 
     public bool IsOpen => Native.sfRenderWindow_isOpen(CPointer) != 0;
 
-    public Vector2u Size => Native.sfRenderWindow_getSize(CPointer);
-
     public void Close() => Native.sfRenderWindow_close(CPointer);
 
     public void Display() => Native.sfRenderWindow_display(CPointer);

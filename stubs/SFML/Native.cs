@@ -42,7 +42,6 @@ internal static class Native
     [DllImport(GraphicsLib)] internal static extern void sfRenderWindow_close(IntPtr window);
     [DllImport(GraphicsLib)] internal static extern int sfRenderWindow_isOpen(IntPtr window);
     [DllImport(GraphicsLib)] internal static extern int sfRenderWindow_pollEvent(IntPtr window, out EventBuffer evt);
-    [DllImport(GraphicsLib)] internal static extern Vector2u sfRenderWindow_getSize(IntPtr window);
     [DllImport(GraphicsLib)] internal static extern void sfRenderWindow_setFramerateLimit(IntPtr window, uint limit);
     [DllImport(GraphicsLib)] internal static extern void sfRenderWindow_display(IntPtr window);
     [DllImport(GraphicsLib)] internal static extern void sfRenderWindow_clear(IntPtr window, Color color);

@@ -9,7 +9,6 @@ public static class Keyboard
     // Values of CSFML's sfKeyCode (Keyboard.h).
     public enum Key
     {
-        Unknown = -1,
         A = 0,
         D = 3,
         S = 18,
