@@ -249,7 +249,7 @@ public class TrackManager : GameObject
     }
 
     /// <summary>
-    /// Remove objects from the list that are off-screen or collided
+    /// Remove objects from the list that are off-screen or collided, but for a running power cut
     /// </summary>
     /// <param name="all">Set to true to remove all Tracks</param>
     public void CleanupTracks(bool all = false)
@@ -262,7 +262,8 @@ public class TrackManager : GameObject
             tracks = tracks.FindAll(t => !t.OutOfScreen || (t is Station && t.Position.Y < Utils.YPercentToPixel(t.PercentSize) + Utils.YPercentToPixel(100)));
             int amount = oldTrackAmount - tracks.Count;
 
-            obstacles = obstacles.FindAll(o => !o.Collided && o.Position.Y < Utils.YPercentToPixel(100));
+            // A power cut that is still running stays, so that its Update can end it.
+            obstacles = obstacles.FindAll(o => o is NoPower { Collided: true } || !o.Collided && o.Position.Y < Utils.YPercentToPixel(100));
 
             // All three indices are shifted by the number of removed pieces. This assumes every
             // removed piece was at the front of the list.

@@ -184,6 +184,30 @@ public class GameTests
     }
 
     [Fact]
+    public void APowerCutEndsWhenTheTrainStopsAtAStationDuringIt()
+    {
+        Game game = Play.Fresh();
+        Play.Key("space");
+        Station station = (Station)game.trackManager.tracks.First(t => t is Station);
+        Assert.True(Play.Until(() => station.Position.Y > -Utils.YPercentToPixel(60), 60));
+        Place(game, new NoPower());
+        Play.Frames(3);
+        float hit = Globals.Time;
+        Play.StopAtNextStation();
+        // The stop's cleanup comes while the power is still cut.
+        Assert.Equal(StationStatus.Arrived, Globals.StationStatus);
+        Assert.True(Globals.NoPower);
+
+        Play.Seconds(9 - (Globals.Time - hit));
+        Assert.False(Globals.NoPower);
+        Assert.True(Play.Until(() => Globals.StationStatus == StationStatus.Departed, 7));
+        Play.KeyDown("w");
+        Play.Seconds(1);
+        Play.KeyUp("w");
+        Assert.True(Globals.Speed > 11);
+    }
+
+    [Fact]
     public void CountdownEndsTheRunAndKeepsTheBestDistance()
     {
         Game game = Play.Fresh();
