@@ -116,6 +116,9 @@ public class InputManager
         {
             KeyboardAction action = keyBindings[key];
             keyBindings.Remove(key);
+            // The action's state is shared, so it stays while another key is bound to the action.
+            if (keyBindings.ContainsValue(action))
+                return;
             pressedKeys.Remove(action);
             keysUpThisFrame.Remove(action);
             keysDownThisFrame.Remove(action);

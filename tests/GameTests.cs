@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Threading;
 using SFML.Graphics;
 using SFML.System;
+using SFML.Window;
 using Xunit;
 
 public class GameTests
@@ -105,6 +106,10 @@ public class GameTests
     public void ThrottleRaisesLowersStopsAndStartsAgain()
     {
         Play.Fresh();
+        // D bound to the throttle too, then unbound and given back to the lever, leaves W working.
+        InputManager.Instance.BindKey(Keyboard.Key.D, KeyboardAction.Accelerate);
+        InputManager.Instance.UnbindKey(Keyboard.Key.D);
+        InputManager.Instance.BindKey(Keyboard.Key.D, KeyboardAction.Right);
         Play.Key("space");
         Play.KeyDown("w");
         Play.Seconds(1);
