@@ -34,8 +34,8 @@ public class InputManager
 
     public void Update(float deltaTime)
     {
-        // Edge flags are cleared only on an Update with no key event since the previous one. This
-        // keeps a down or up flag readable for at least one frame after its event.
+        // Edge flags are cleared here on an Update with no key event since the previous one, and
+        // otherwise by the first key event after it, so a down or up flag is read for one frame.
         if(anyKeyUpdate == false)
         {
             foreach (var key in keysUpThisFrame.Keys)
@@ -57,6 +57,7 @@ public class InputManager
             KeyboardAction action = keyBindings[e.Code];
             if (pressedKeys[action] == true)
             {
+                if (anyKeyUpdate == false) Update(0);
                 keysUpThisFrame[action] = true;
                 pressedKeys[action] = false;
                 anyKeyUpdate = true;
@@ -73,6 +74,7 @@ public class InputManager
             // new down edge.
             if (pressedKeys[action] == false)
             {
+                if (anyKeyUpdate == false) Update(0);
                 keysDownThisFrame[action] = true;
                 pressedKeys[action] = true;
                 anyKeyUpdate = true;

@@ -137,6 +137,10 @@ public class GameTests
         Assert.Equal(LeverDirection.Left, Globals.LeverDirection);
         Play.Key("a");
         Assert.Equal(LeverDirection.Left, Globals.LeverDirection);
+        // A key event in the very next frame does not repeat D's step.
+        Play.Key("d", 1);
+        Play.Key("w");
+        Assert.Equal(LeverDirection.Straight, Globals.LeverDirection);
         Play.Key("d");
         Play.Key("d");
         Play.Key("d");

@@ -94,13 +94,13 @@ public static class Play
     }
 
     /// <summary>
-    /// Presses and releases a key. The frame after it sees the key's down edge, and a second frame
-    /// without key events clears InputManager's edges before the next key.
+    /// Presses and releases a key. The frame after it sees the key's down edge, and by default a
+    /// second frame without key events clears InputManager's edges before the next key.
     /// </summary>
-    public static void Key(string key)
+    public static void Key(string key, int frames = 2)
     {
         Xdotool("key", "--window", windowId!, key);
-        Frames(2);
+        Frames(frames);
     }
 
     public static void KeyDown(string key)
