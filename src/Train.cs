@@ -176,7 +176,7 @@ public class Train : GameObject, ICollidable
         // Bottom-centre origins: Position is the midpoint of each sprite's bottom edge, where the
         // next part is stacked.
         train.Origin = new Vector2f(train.GetLocalBounds().Width / 2, train.GetLocalBounds().Height);
-        carriage.Origin = new Vector2f(carriage.GetLocalBounds().Width / 2, train.GetLocalBounds().Height);
+        carriage.Origin = new Vector2f(carriage.GetLocalBounds().Width / 2, carriage.GetLocalBounds().Height);
         coupling.Origin = new Vector2f(coupling.GetLocalBounds().Width / 2, coupling.GetLocalBounds().Height);
 
         // One scaled coupling texel is subtracted so neighbouring parts overlap by about a pixel
@@ -186,13 +186,13 @@ public class Train : GameObject, ICollidable
 
         // The x position scales with the integer value of the alignment enum, so those values act
         // as lane offsets.
-        train.Position = new Vector2f((int)Globals.CurrentTrainAllignment * Utils.YPercentToPixel(20) / train.TextureRect.Width, Utils.YPercentToPixel(40));
+        train.Position = new Vector2f((int)Globals.CurrentTrainAllignment * Utils.YPercentToPixel(20) / train.TextureRect.Height, Utils.YPercentToPixel(40));
         carriage.Position = new Vector2f(
-            (int)Globals.CurrentTrainAllignment * Utils.YPercentToPixel(20) / train.TextureRect.Width,
+            (int)Globals.CurrentTrainAllignment * Utils.YPercentToPixel(20) / train.TextureRect.Height,
             Utils.YPercentToPixel(40) + carriageDrawOffset + couplingDrawOffset
         );
         coupling.Position = new Vector2f(
-            (int)Globals.CurrentTrainAllignment * Utils.YPercentToPixel(20) / train.TextureRect.Width,
+            (int)Globals.CurrentTrainAllignment * Utils.YPercentToPixel(20) / train.TextureRect.Height,
             Utils.YPercentToPixel(40) + couplingDrawOffset
         );
     }
