@@ -201,14 +201,14 @@ public class Hud: GameObject
     {
         // Text
         speedText.CharacterSize = Utils.GetResponsiveFontSize(48);
+        distanceText.CharacterSize = Utils.GetResponsiveFontSize(24);
         speedText.Origin = new Vector2f(speedText.GetLocalBounds().Width, speedText.GetLocalBounds().Height / 2);
-        // Sits above the distance line, so distanceText must already have its size for this height
-        // to be right. On the first resize it still has the size from Initialize.
+        // Sits above the distance line, so distanceText gets its size first for this height to be
+        // right.
         speedText.Position = new Vector2f(Utils.XPercentToPixel(30), Globals.WindowSize.Y / 2 - speedText.GetLocalBounds().Height - distanceText.GetGlobalBounds().Height);
         speedText.OutlineColor = Colors.BlackTransparent;
         speedText.OutlineThickness = Utils.GetResponsiveFontSize(4);
 
-        distanceText.CharacterSize = Utils.GetResponsiveFontSize(24);
         distanceText.Origin = new Vector2f(distanceText.GetLocalBounds().Width, distanceText.GetLocalBounds().Height / 2);
         distanceText.Position = new Vector2f(Utils.XPercentToPixel(30), Globals.WindowSize.Y / 2 - distanceText.GetLocalBounds().Height);
 
