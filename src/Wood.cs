@@ -18,8 +18,8 @@ public class Wood : Obstacle
 
     public override void Initialize()
     {
-        // Gives 2 to 7 logs, assuming the upper bound is exclusive.
-        int number = Utils.GetRandomInt(2, 7);
+        // Gives 2 to 7 logs; the upper bound is exclusive.
+        int number = Utils.GetRandomInt(2, 8);
         for (int i = 0; i < number; i++)
         {
             Sprite newSprite = new Sprite();
